@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "$0")/.."
 export PORT=${PORT:-8080}
 bash example/serve.sh & host=$!
-trap 'kill $host; wait $host' EXIT
+trap 'kill $host; wait $host || true' EXIT
 for i in $(seq 180); do
 	kill -0 $host
 	curl -sfo /dev/null "http://127.0.0.1:$PORT/Default.aspx" && break
