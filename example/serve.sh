@@ -6,10 +6,12 @@ set -e
 cd "$(dirname "$0")"
 dotnet build ../src -c Release -o bin
 run=$(mktemp -d)
-sed -e "s|PREFIX|$run|g; s|FCGIPORT|${FCGI_PORT:-9000}|; s|PORT|${PORT:-8080}|; s|ROOT|$PWD|" nginx.conf > "$run/nginx.conf"
-fastcgi-mono-server4 /applications=/:"$PWD" /socket=tcp:127.0.0.1:${FCGI_PORT:-9000} &
+fcgi=${FCGI_PORT:-9000}
+sed -e "s|PREFIX|$run|g; s|FCGIPORT|$fcgi|; s|PORT|${PORT:-8080}|; s|ROOT|$PWD|" nginx.conf > "$run/nginx.conf"
+fastcgi-mono-server4 /applications=/:"$PWD" /socket=tcp:127.0.0.1:$fcgi &
 mono=$!
 nginx -c "$run/nginx.conf" -e "$run/error.log" &
-trap 'kill $mono $!; wait; rm -rf "$run"' EXIT
+nginx=$!
+trap 'kill $mono $nginx; wait; rm -rf "$run"' EXIT
 trap 'exit' INT TERM
 wait
