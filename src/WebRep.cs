@@ -283,12 +283,11 @@ namespace CalvoTia.WebRep
 		  } // OnPreRender
 
 		/// <summary>
-		/// char.Parse turns the one-character string into the double-quote char, so "abc" becomes
-		/// "\"abc\"". The text is inserted as it is.
+		/// Wraps text in double-quote chars, so "abc" becomes "\"abc\"". The text is inserted as it is.
 		/// </summary>
 		internal string dq(string text)
 		{
-			char q = char.Parse("\x22");
+			char q = '\x22';
 			return q + text + q;
 		}
 		internal string sq(string text)
